@@ -9,9 +9,7 @@ using DevExpress.Web.ASPxEditors;
 using DevExpress.Web.ASPxGridView;
 using DevExpress.Web.ASPxPopupControl;
 using System.Web.SessionState;
-using DevExpress.Web.ASPxMenu;
 using System.Web.UI.HtmlControls;
-using DevExpress.Web.ASPxHiddenField;
 using DevExpress.Web.Data;
 using System.Data;
 using System.IO;
@@ -330,7 +328,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         POS_Posplu myrow = new POS_Posplu();
 
-        myrow.PLU_ID = gridView.GetRowValues(gridView.FocusedRowIndex, new string[] { "PLU_ID" }).ToString();
+        myrow.PLU_ID = mainlib.ISDBNULLT(gridView.GetRowValues(gridView.FocusedRowIndex, new string[] { "PLU_ID" }));
         myrow.ITEM_ID = "";
         myrow.ITEM_NAME = "";
         myrow.CLASS_NO = "";
