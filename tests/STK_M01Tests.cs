@@ -20,8 +20,7 @@ public class STK_M01Tests
 
     string Post(string target, string argument, params (string Name, string Value)[] values)
     {
-        var fields = Regex.Matches(page, "<input [^>]*>").Select(m => m.Value)
-            .Where(tag => Attr(tag, "name") != null && !Regex.IsMatch(tag, "type=\"(submit|file)\""))
+        var fields = Inputs().Where(tag => Attr(tag, "name") != null && !Regex.IsMatch(tag, "type=\"(submit|file)\""))
             .ToDictionary(tag => Attr(tag, "name"), tag => Attr(tag, "value") ?? "");
         fields["__EVENTTARGET"] = target;
         fields["__EVENTARGUMENT"] = argument;
@@ -41,7 +40,9 @@ public class STK_M01Tests
         return m.Success ? WebUtility.HtmlDecode(m.Groups[1].Value) : null;
     }
 
-    string Input(string name) => Regex.Matches(page, "<input [^>]*>").Select(m => m.Value).First(tag => Attr(tag, "name") == name);
+    IEnumerable<string> Inputs() => Regex.Matches(page, "<input [^>]*>").Select(m => m.Value);
+
+    string Input(string name) => Inputs().First(tag => Attr(tag, "name") == name);
 
     static string Editor(string field, int row = 0) => "ASPxGridView1$ER" + row + "$" + field;
 

@@ -261,15 +261,13 @@ namespace DevExpress.Web.ASPxGridView
                 foreach (GridViewDataColumn column in Columns)
                 {
                     TableCell cell = AddCell(row);
+                    object value = Data[i][column.FieldName];
                     if (column.DataItemTemplate != null) column.DataItemTemplate.InstantiateIn(cell);
-                    else cell.Text = HttpUtility.HtmlEncode(Data[i][column.FieldName].ToString());
+                    else cell.Text = HttpUtility.HtmlEncode(value.ToString());
+                    HtmlDataCellPrepared?.Invoke(this, new ASPxGridViewTableDataCellEventArgs { DataColumn = column, CellValue = value, VisibleIndex = i });
                 }
                 AddCell(row, Link("Edit", "E:" + i));
                 HtmlRowCreated?.Invoke(this, new ASPxGridViewTableRowEventArgs { RowType = GridViewRowType.Data, Row = row });
-                foreach (GridViewDataColumn column in Columns)
-                {
-                    HtmlDataCellPrepared?.Invoke(this, new ASPxGridViewTableDataCellEventArgs { DataColumn = column, CellValue = Data[i][column.FieldName], VisibleIndex = i });
-                }
             }
             base.OnPreRender(e);
         }
