@@ -70,6 +70,7 @@ public class STK_M01Tests
     [Fact]
     public void OpenPage_NeedsTheUsersMenu()
     {
+        Assert.EndsWith("MainPage.aspx?Sel=STK_M01", http.GetAsync(Site + PagePath).Result.Headers.Location.ToString());
         Assert.Contains("id=\"ASPxGridView1\"", Get());
         http.GetAsync(Site + "/stubs/Login.aspx?id=nobody").Wait();
         Assert.EndsWith("MainPage.aspx?Sel=STK_M01", http.GetAsync(Site + PagePath).Result.Headers.Location.ToString());
@@ -81,7 +82,7 @@ public class STK_M01Tests
         Add(id + "A");
         Add(id + "B");
         Post("ASPxGridView1", "E:" + Index(id + "B"));
-        Post("", "", ("ASPxTextBox4", "missing.jpg"), ("ASPxButton2", "存檔"));
+        Post("", "", ("ASPxTextBox4", "missing's.jpg"), ("ASPxButton2", "存檔"));
         Get();
         foreach (string row in new[] { Row(id + "A"), Row(id + "B") })
         {
@@ -89,7 +90,7 @@ public class STK_M01Tests
             Assert.Contains("src=\"../../image/goods/no-product.jpg\" alt=\"顯示\"", row);
         }
         Assert.Contains("_ASPxHyperLinkIMG','/image/goods/','no-product.jpg')", Row(id + "A"));
-        Assert.Contains("OnMainformPopUp('ASPxGridView1_R" + Index(id + "B") + "_ASPxHyperLinkIMG','/image/goods/','missing.jpg')", Row(id + "B"));
+        Assert.Contains("OnMainformPopUp('ASPxGridView1_R" + Index(id + "B") + "_ASPxHyperLinkIMG','/image/goods/','missing\\u0027s.jpg')", Row(id + "B"));
     }
 
     [Fact]
@@ -149,6 +150,11 @@ public class STK_M01Tests
             Assert.Contains("alert('上傳成功。')", page);
             Assert.Equal(id + ".jpg", Attr(Input("ASPxTextBox4"), "value"));
             Assert.True(File.Exists(Goods(id + ".jpg")));
+            Post("", "", ("FileUpload1", id + ".jpg"), ("btnFileUpload", "上傳"));
+            Assert.Contains("alert('檔案已存在。')", page);
+            Post("", "", ("FileUpload1", id + ".txt"), ("btnFileUpload", "上傳"));
+            Assert.Contains("alert('檔案格式不正確。')", page);
+            Assert.False(File.Exists(Goods(id + ".txt")));
         }
         finally
         {

@@ -29,7 +29,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         if (!Page.IsPostBack)
         {
-            if (mainlib.CheckUserMenu(Session["LoginUserId"].ToString(), Request.QueryString["Sel"]) == 0)
+            if (mainlib.CheckUserMenu(mainlib.ISDBNULLT(Session["LoginUserId"]), Request.QueryString["Sel"]) == 0)
             {
                 Response.Redirect("MainPage.aspx?Sel=STK_M01");
             }
@@ -113,7 +113,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
             String img_path = System.Web.Configuration.WebConfigurationManager.AppSettings["GOODSPATHURL"];
    
-            horrow1.Attributes.Add("onclick", "OnMainformPopUp('" + horrow1.ClientID + "','" + img_path + "','" + img_str + "');"); 
+            horrow1.Attributes.Add("onclick", "OnMainformPopUp('" + horrow1.ClientID + "','" + img_path + "','" + HttpUtility.JavaScriptStringEncode(img_str) + "');"); 
         }
     }
 
@@ -439,11 +439,23 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
             string myImgName = string.Empty;
             if (Browser.Equals("Firefox") || Browser.Equals("Chrome"))
             {
-                myImgName = FileUpload1.PostedFile.FileName;
+                myImgName = Path.GetFileName(FileUpload1.PostedFile.FileName);
             }
             else
             {
                 myImgName = FileUpload1.FileName;
+            }
+
+            //只收圖檔, 不覆蓋既有的檔案
+            if (!new string[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(myImgName).ToLower()))
+            {
+                showAlert("檔案格式不正確。");
+                return;
+            }
+            if (File.Exists(myPath + myImgName))
+            {
+                showAlert("檔案已存在。");
+                return;
             }
 
             FileUpload1.SaveAs(myPath + myImgName);
