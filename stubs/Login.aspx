@@ -5,6 +5,6 @@
     protected void Page_Load(object sender, EventArgs e)
     {
         Session["LoginUserId"] = Request.QueryString["id"];
-        Response.Redirect("~/src/1.______/STK_M01.aspx?Sel=STK_M01");
+        Response.Redirect("~/STK_M01.aspx?Sel=STK_M01");
     }
 </script>

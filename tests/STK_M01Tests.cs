@@ -7,7 +7,7 @@ using Xunit;
 public class STK_M01Tests
 {
     static readonly string Site = Environment.GetEnvironmentVariable("SITE") ?? "http://127.0.0.1:8080";
-    const string PagePath = "/src/1.______/STK_M01.aspx?Sel=STK_M01";
+    const string PagePath = "/STK_M01.aspx?Sel=STK_M01";
     readonly HttpClient http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
     readonly string id = "T" + Guid.NewGuid().ToString("N").Substring(0, 8);
     string page = "";
@@ -87,7 +87,7 @@ public class STK_M01Tests
         foreach (string row in new[] { Row(id + "A"), Row(id + "B") })
         {
             Assert.Contains("'#FFBB33'", row);
-            Assert.Contains("src=\"../../image/goods/no-product.jpg\" alt=\"顯示\"", row);
+            Assert.Contains("src=\"image/goods/no-product.jpg\" alt=\"顯示\"", row);
         }
         Assert.Contains("_ASPxHyperLinkIMG','/image/goods/','no-product.jpg')", Row(id + "A"));
         Assert.Contains("OnMainformPopUp('ASPxGridView1_R" + Index(id + "B") + "_ASPxHyperLinkIMG','/image/goods/','missing\\u0027s.jpg')", Row(id + "B"));
@@ -172,7 +172,7 @@ public class STK_M01Tests
             Assert.Contains("alert('異動完成。')", page);
             Assert.Null(Attr(Input("ASPxTextBox4"), "value"));
             Get();
-            Assert.Contains("src=\"../../image/goods/" + id + ".jpg\" alt=\"顯示\"", Row(id));
+            Assert.Contains("src=\"image/goods/" + id + ".jpg\" alt=\"顯示\"", Row(id));
         }
         finally
         {

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="STK_M01_aspx.cs" Inherits="STK_M01" EnableEventValidation="false" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeFile="STK_M01.aspx.cs" Inherits="STK_M01" EnableEventValidation="false" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">
