@@ -17,11 +17,11 @@ using dblib;
 
 public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
 {
-    private int COSNT_SUCCEED = 0;
-    private int COSNT_FAILURE = 1; 
-    private String COSNT_L1 = "1"; 
-    private String COSNT_L2 = "2"; 
-    private String COSNT_L3 = "3"; 
+    private int CONST_SUCCEED = 0;
+    private int CONST_FAILURE = 1; 
+    private String CONST_L1 = "1"; 
+    private String CONST_L2 = "2"; 
+    private String CONST_L3 = "3"; 
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -101,19 +101,19 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
             if (mainlib.ISDBNULLT(e.CellValue).Length == 0) img_str = "no-product.jpg";
             else img_str = e.CellValue.ToString();
 
-            var horrow1 = grid.FindRowCellTemplateControl(e.VisibleIndex, e.DataColumn, "ASPxHyperLinkIMG") as ASPxHyperLink;
-            horrow1.Text = "顯示";
-            horrow1.ToolTip = "放大圖片";
-            horrow1.ImageUrl = string.Format("~/image/goods/{0}", img_str);
+            var hyperLink = grid.FindRowCellTemplateControl(e.VisibleIndex, e.DataColumn, "ASPxHyperLinkIMG") as ASPxHyperLink;
+            hyperLink.Text = "顯示";
+            hyperLink.ToolTip = "放大圖片";
+            hyperLink.ImageUrl = string.Format("~/image/goods/{0}", img_str);
 
             if (!File.Exists(Server.MapPath(string.Format("~/image/goods/{0}", img_str))))
             {
-                horrow1.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
+                hyperLink.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
             }
 
             String img_path = System.Web.Configuration.WebConfigurationManager.AppSettings["GOODSPATHURL"];
    
-            horrow1.Attributes.Add("onclick", "OnMainformPopUp('" + horrow1.ClientID + "','" + img_path + "','" + HttpUtility.JavaScriptStringEncode(img_str) + "');"); 
+            hyperLink.Attributes.Add("onclick", "OnMainformPopUp('" + hyperLink.ClientID + "','" + img_path + "','" + HttpUtility.JavaScriptStringEncode(img_str) + "');"); 
         }
     }
 
@@ -145,8 +145,8 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         ASPxGridView gridView = sender as ASPxGridView;
         var column2 = (GridViewDataColumn)gridView.Columns["IMG"];
-        var Hor1 = gridView.FindEditRowCellTemplateControl(column2, "ASPxHyperLink2") as ASPxHyperLink;
-        Hor1.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
+        var hyperLink = gridView.FindEditRowCellTemplateControl(column2, "ASPxHyperLink2") as ASPxHyperLink;
+        hyperLink.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
 
     }
 
@@ -323,8 +323,8 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         ASPxGridView gridView = this.FindControl<ASPxGridView>("ASPxGridView1");
 
-        var horrow1 = sender as ASPxHyperLink;
-        horrow1.Attributes.Add("onclick", "OnPopUp('" + horrow1.ClientID + "');"); 
+        var hyperLink = sender as ASPxHyperLink;
+        hyperLink.Attributes.Add("onclick", "OnPopUp('" + hyperLink.ClientID + "');"); 
 
         POS_Posplu myrow = new POS_Posplu();
 
@@ -397,18 +397,18 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         if (myrow.IMG.Length > 0)
         {
-            horrow1.ImageUrl = string.Format("~/image/goods/{0}", myrow.IMG);
-            horrow1.Text = myrow.IMG;
+            hyperLink.ImageUrl = string.Format("~/image/goods/{0}", myrow.IMG);
+            hyperLink.Text = myrow.IMG;
             if (!File.Exists(Server.MapPath(string.Format("~/image/goods/{0}", myrow.IMG))))
             {
-                horrow1.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
+                hyperLink.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
             }
 
         }
         else
         {
-            horrow1.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
-            horrow1.Text = "";
+            hyperLink.ImageUrl = string.Format("~/image/goods/{0}", "no-product.jpg");
+            hyperLink.Text = "";
         }
 
     }
@@ -428,8 +428,8 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         var myFileUpload = FindControl<System.Web.UI.WebControls.FileUpload>(popup, "FileUpload1");
 
-        var mybroner = Request.Browser;
-        string Browser = mybroner.Browser.ToString();
+        var myBrowser = Request.Browser;
+        string Browser = myBrowser.Browser.ToString();
 
         if (myFileUpload.HasFile)
         {
@@ -490,7 +490,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
         using (NEWPMSEntities NEWPMSEntities = new NEWPMSEntities())
         {
-            string reMess=COSNT_FAILURE.ToString();
+            string reMess=CONST_FAILURE.ToString();
 
             try
             {
@@ -501,7 +501,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
                     reMess = Rvalue.ToString();
                 }
 
-                if (Convert.ToInt32(reMess) == COSNT_SUCCEED)
+                if (Convert.ToInt32(reMess) == CONST_SUCCEED)
                 {
                    
                     POS_Posplu myrow = new POS_Posplu();
