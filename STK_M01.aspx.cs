@@ -42,7 +42,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
     public T FindControl<T>(string id) where T : Control
     {
-        return FindControl<T>((Control)this.Page, id);
+        return FindControl<T>(this.Page, id);
     }
 
     public static T FindControl<T>(Control startingControl, string id) where T : Control
@@ -258,7 +258,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
             e.AddShowAll();
         
 
-            DataView MYSource = new DataView();
+            DataView MYSource;
 
             string PRO_SOURCE = "SELECT CLASS_NO,CLASS_NAME FROM DBO.STK_CLASS ORDER BY CLASS_NO";
 
@@ -429,12 +429,11 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
         var myFileUpload = FindControl<System.Web.UI.WebControls.FileUpload>(popup, "FileUpload1");
 
         var myBrowser = Request.Browser;
-        string Browser = myBrowser.Browser.ToString();
+        string Browser = myBrowser.Browser;
 
         if (myFileUpload.HasFile)
         {
-            string myFiles = System.Web.Configuration.WebConfigurationManager.AppSettings["GOODSPATH"];
-            string myPath = myFiles;
+            string myPath = System.Web.Configuration.WebConfigurationManager.AppSettings["GOODSPATH"];
 
             string myImgName = string.Empty;
             if (Browser.Equals("Firefox") || Browser.Equals("Chrome"))
@@ -494,7 +493,7 @@ public partial class STK_M01 : System.Web.UI.Page, System.Web.SessionState.IRequ
 
             try
             {
-                var query = NEWPMSEntities.SYS_商品圖檔更新(PLU_ID, ASPxTextBox4.Text).Select(a => a);
+                var query = NEWPMSEntities.SYS_商品圖檔更新(PLU_ID, ASPxTextBox4.Text);
                 foreach (var i in query)
                 {
                     int Rvalue = (int)i;
